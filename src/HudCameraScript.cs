@@ -141,6 +141,7 @@ public class HudCameraScript : MonoBehaviour {
 		timeRemaning.text = " " + (int)mytime + " Sec";
 		mAudioSource1 = Vehicle.AddComponent<AudioSource> ();
 		mAudioSource1.rolloffMode = AudioRolloffMode.Linear;
+		mAudioSource2 = Vehicle.AddComponent<AudioSource> ();
 
 		levelStrip.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load("2D/LevelSelection/Levels Text/l" + PlayerPrefs.GetInt("Level"),typeof(Sprite));
 		
@@ -208,14 +209,29 @@ public class HudCameraScript : MonoBehaviour {
 
 	// Touch BEGAIN functions
 	void touchBegainFunctions(RaycastHit mhit) {
+		if(mhit.collider.gameObject == toucrace.gameObject){
+			raceobject.driveScript.raceOn = true;
+		}
 	}
 
 	// Touch END functions
 	void touchEndFunctions(RaycastHit mhit) {
+		if(mhit.collider.gameObject == toucrace.gameObject){
+			raceobject.driveScript.raceOn = false;
+		}
 	}
 	
 	// Mouse BUTTON controlls
 	void BtnFunctions(RaycastHit mhit) {
+		if(mhit.collider.gameObject == pauseButton.gameObject){
+			PauseButton();
+		}
+		if(mhit.collider.gameObject == cameraButton.gameObject){
+			CameraButton();
+		}
+		if(mhit.collider.gameObject == levelskippedbuton.gameObject){
+			levelskippedbutton();
+		}
 	}
 	
 	public void CameraButton () {
@@ -369,6 +385,7 @@ public class HudCameraScript : MonoBehaviour {
 			Vehicle = Vehicle2;
 			switchCameraFunction ();
 		}
+		driveScript = (DriveScript)Vehicle.GetComponent ("DriveScript");
 	}
 
 	public void BusStopFunction() {
@@ -390,7 +407,8 @@ public class HudCameraScript : MonoBehaviour {
 
 	public void resumeFunction() {
 		Time.timeScale = 1;
-		levelskippedbuton.SetActive(true);
+		// Level 20 is the last level, so skipping stays hidden there.
+		levelskippedbuton.SetActive(PlayerPrefs.GetInt ("Level") != 20);
 		hudObj.SetActive(true);
 		isPause = false;
 		driveScript.releaseBreak ();
@@ -410,6 +428,7 @@ public class HudCameraScript : MonoBehaviour {
 		else if(PlayerPrefs.GetInt("Vehicle") == 2){
 			CameraTarget = GameObject.FindWithTag("CameraTarget1");
 		}
+		smoothFollowScript.target = CameraTarget.transform;
 		
 		switch (cameraPosition) {
 		case 1:
