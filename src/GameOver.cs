@@ -101,8 +101,8 @@ public class GameOver : MonoBehaviour {
 			}
 		}
 		
-		// Runs for every outcome, and a failed level has already stored Earning as 0, so only
-		// completed levels add money; entering this scene twice with the same Earning adds it
+		// Runs for every outcome, and a failed or skipped level has already stored Earning as 0, so
+		// only completed levels add money; entering this scene twice with the same Earning adds it
 		// twice.
 		totalEarning = PlayerPrefs.GetInt("TotalEarning") + PlayerPrefs.GetInt("Earning");
 		PlayerPrefs.SetInt("TotalEarning", totalEarning);

@@ -360,6 +360,8 @@ public class HudCameraScript : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("VehicleSwitch") == 1) {
 			Vehicle2.GetComponent<DriveScript>().enabled = false;
 			Vehicle2.GetComponent<AudioSource>().enabled = false;
+			Vehicle1.GetComponent<DriveScript>().enabled = true;
+			Vehicle1.GetComponent<AudioSource>().enabled = true;
 			car1camera.SetActive(true);
 			raceobject.checkVehicles (1);
 			PlayerPrefs.SetInt ("Vehicle", 1);
@@ -407,6 +409,7 @@ public class HudCameraScript : MonoBehaviour {
 
 	public void resumeFunction() {
 		Time.timeScale = 1;
+		Vehicle.GetComponent<AudioSource> ().volume = 1;
 		// Level 20 is the last level, so skipping stays hidden there.
 		levelskippedbuton.SetActive(PlayerPrefs.GetInt ("Level") != 20);
 		hudObj.SetActive(true);
@@ -639,6 +642,7 @@ public class HudCameraScript : MonoBehaviour {
 		Time.timeScale = 1;
 		gameOver = true;
 		UnityAdsHelper.ShowAd(); 
+		PlayerPrefs.SetInt ("Earning", 0);
 		PlayerPrefs.SetString("GameOver", "LevelSkipped");
 		Application.LoadLevel("Game Over");
 	}

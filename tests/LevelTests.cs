@@ -114,7 +114,7 @@ public class LevelTests : Play {
 		Assert.False(h.hudObj.activeSelf || h.levelskippedbuton.activeSelf);
 		float z = h.Vehicle1.transform.position.z;
 		Do("call resumeFunction", "wait 0.5");
-		Assert.Equal((1f, false), (Time.timeScale, h.isPause));
+		Assert.Equal((1f, false, 1f), (Time.timeScale, h.isPause, h.Vehicle1.audio.volume));
 		Assert.True(h.hudObj.activeSelf && h.levelskippedbuton.activeSelf && !h.pauseMenu.activeSelf);
 		Assert.True(h.mytime < time && h.Vehicle1.transform.position.z > z);
 	}
@@ -145,7 +145,7 @@ public class LevelTests : Play {
 
 	[Fact]
 	public void L6_SkipAsksThenYesShowsTheAdAndSkips() {
-		HudCameraScript h = Enter(5);
+		HudCameraScript h = Enter(5, "Earning=150", "TotalEarning=1000");
 		Do("click levelskippedbuton");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(h.levelskippeddialouge.activeSelf && !h.hudObj.activeSelf);
@@ -153,6 +153,8 @@ public class LevelTests : Play {
 		Assert.Contains("Unity Ads: ad shown", Printed);
 		Assert.Equal("LevelSkipped", PlayerPrefs.GetString("GameOver"));
 		Assert.Equal("Game Over", Application.loadedLevelName);
+		Do("wait 0.1");
+		Assert.Equal(1000, PlayerPrefs.GetInt("TotalEarning"));
 	}
 
 	[Fact]
@@ -174,8 +176,9 @@ public class LevelTests : Play {
 		Assert.Equal(18f, Follow(h).distance);
 		Assert.True(h.Vehicle2.transform.position.z > 9 && h.Vehicle1.transform.position.z == 0);
 		Assert.True(h.Vehicle2.audio.pitch > 1.25f);
-		Do("release toucrace", "set VehicleSwitch 1", "call VehicleSwitch");
+		Do("release toucrace", "set VehicleSwitch 1", "call VehicleSwitch", "touch toucrace", "wait 1");
 		Assert.Same(h.Vehicle1, h.Vehicle);
+		Assert.True(h.Vehicle1.transform.position.z > 9);
 		Assert.Same(h.Vehicle1.GetComponent<DriveScript>(), h.toucrace.GetComponent<TouchRace>().driveScript);
 		Assert.True(h.car1camera.activeSelf && !h.Vehicle2arrow.activeSelf && !h.Vehicle2.GetComponent<DriveScript>().enabled);
 	}
