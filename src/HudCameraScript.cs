@@ -75,10 +75,8 @@ public class HudCameraScript : MonoBehaviour {
 
 	void Start () {
 
-		int ll = PlayerPrefs.GetInt ("Level");
-		
 		// Level 20 is the last level, so skipping is not offered there.
-		if(ll == 20){
+		if(PlayerPrefs.GetInt ("Level") == 20){
 			levelskippedbuton.SetActive(false);
 		}
 		
