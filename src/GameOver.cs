@@ -134,7 +134,7 @@ public class GameOver : MonoBehaviour {
 		
 		if(mhit.collider.gameObject == restartButton.gameObject){
 			loading.SetActive(true);
-			StartCoroutine(wait());
+			StartCoroutine(restartLevel());
 		}
 		
 		if(mhit.collider.gameObject == mainMenuButton.gameObject){
@@ -147,7 +147,7 @@ public class GameOver : MonoBehaviour {
 			// the button.
 			if(PlayerPrefs.GetInt("Level") < 25){
 			loading.SetActive(true);
-			StartCoroutine(wait1());
+			StartCoroutine(nextLevel());
 			}
 		}
 		
@@ -170,25 +170,25 @@ public class GameOver : MonoBehaviour {
 	/// The two-second delay leaves the loading panel on screen before the interstitial is shown and
 	/// the same level is reloaded.
 	/// </summary>
-	IEnumerator wait(){
+	IEnumerator restartLevel(){
 		yield return new WaitForSeconds(2.0f);
 		AdmobAd.Instance().ShowInterstitialAd();
 		Application.LoadLevel("Level" + PlayerPrefs.GetInt("Level"));
 		AdsHandler.Instance.LoadAd ();
 		 
-		StopCoroutine(wait());
+		StopCoroutine(restartLevel());
 	}
 	
 	/// <summary>
 	/// Level is incremented before the scene name is built, so Level 5 loads the scene named
 	/// "Level6".
 	/// </summary>
-	IEnumerator wait1(){
+	IEnumerator nextLevel(){
 		yield return new WaitForSeconds(2.0f);
 		PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
 		AdmobAd.Instance().ShowInterstitialAd();
 		Application.LoadLevel("Level" + PlayerPrefs.GetInt("Level"));
 		AdsHandler.Instance.LoadAd ();
-		StopCoroutine(wait1());
+		StopCoroutine(nextLevel());
 	}
 }
